@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using BehaviourMachine;
-using Lean.Touch;
-using DG.Tweening;
 
 namespace IdleZombieTutorial
 {

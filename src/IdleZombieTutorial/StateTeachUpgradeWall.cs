@@ -2,8 +2,6 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 using BehaviourMachine;
-using Lean.Touch;
-using cakeslice;
 
 namespace IdleZombieTutorial
 {

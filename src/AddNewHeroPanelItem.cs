@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class AddNewHeroPanelItem : MonoBehaviour
+{
+    public void BuyHero() { }
+}

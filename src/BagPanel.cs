@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class BagPanel : MonoBehaviour
+{
+    public static bool needRefresh = false;
+
+    public void OpenCombiner()
+    {
+    }
+}

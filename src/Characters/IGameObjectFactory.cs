@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IGameObjectFactory {
+    GameObject ProduceModel(GameObject prefab);
+    void DecommissionModel(GameObject model);
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class EquipPanelItem : MonoBehaviour
+{
+    public InventoryItem attachedItem;
+    public Image itemImg;
+
+    public void DoEquip()
+    {
+    }
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+/// <summary>
+/// A unit the zombies hit.
+/// </summary>
+public class GameUnit : MonoBehaviour
+{
+    public double maxhp = 100;
+    protected double hp;
+
+    public double GetHP()
+    {
+        return hp;
+    }
+
+    public virtual void Damage(double amount)
+    {
+        hp -= amount;
+    }
+}

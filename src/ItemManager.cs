@@ -1,0 +1,45 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class ItemManager : MonoBehaviour
+{
+    public static ItemManager Instance;
+    public List<Weapon> weaponInventory = new List<Weapon>();
+    public List<Armor> armorInventory = new List<Armor>();
+    public List<Helmet> helmetInventory = new List<Helmet>();
+    public int inventorylimit = 20;
+
+    void Awake()
+    {
+        Instance = this;
+    }
+
+    public double CalcSellGold(EquipPanel.EquipPaneMode mode)
+    {
+        return 0;
+    }
+
+    public int GetBagUsedSpace()
+    {
+        return 0;
+    }
+
+    public int GetBagUsedWeaponSpace()
+    {
+        return 0;
+    }
+
+    public int GetBagUsedArmorSpace()
+    {
+        return 0;
+    }
+
+    public int GetBagUsedHelmetSpace()
+    {
+        return 0;
+    }
+
+    public void SpawnRandomItem(int wave, float delay, bool show)
+    {
+    }
+}
