@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public class ItemManager : MonoBehaviour
@@ -14,29 +15,40 @@ public class ItemManager : MonoBehaviour
         Instance = this;
     }
 
+    /// <summary>
+    /// An unworn item sells for its stat: a weapon for its DPSADD, armor and helmets for their DMGBLOCK.
+    /// </summary>
     public double CalcSellGold(EquipPanel.EquipPaneMode mode)
     {
-        return 0;
+        switch (mode)
+        {
+            case EquipPanel.EquipPaneMode.Weapon:
+                return weaponInventory.Where(c => c.ownerIndex == -1).Sum(c => c.DPSADD);
+            case EquipPanel.EquipPaneMode.Armor:
+                return armorInventory.Where(c => c.ownerIndex == -1).Sum(c => c.DMGBLOCK);
+            default:
+                return helmetInventory.Where(c => c.ownerIndex == -1).Sum(c => c.DMGBLOCK);
+        }
     }
 
     public int GetBagUsedSpace()
     {
-        return 0;
+        return GetBagUsedWeaponSpace() + GetBagUsedArmorSpace() + GetBagUsedHelmetSpace();
     }
 
     public int GetBagUsedWeaponSpace()
     {
-        return 0;
+        return weaponInventory.Count(c => c.ownerIndex == -1);
     }
 
     public int GetBagUsedArmorSpace()
     {
-        return 0;
+        return armorInventory.Count(c => c.ownerIndex == -1);
     }
 
     public int GetBagUsedHelmetSpace()
     {
-        return 0;
+        return helmetInventory.Count(c => c.ownerIndex == -1);
     }
 
     public void SpawnRandomItem(int wave, float delay, bool show)

@@ -81,6 +81,15 @@ namespace UnityEngine {
         public static void Press(GameObject target) => ExecuteEvents.Execute(target, new PointerEventData(EventSystem.current), ExecuteEvents.pointerDownHandler);
         public static void Release(GameObject target) => ExecuteEvents.Execute(target, new PointerEventData(EventSystem.current), ExecuteEvents.pointerUpHandler);
 
+        /// <summary>The application gains or loses focus: OnApplicationFocus(focus) on every running script.</summary>
+        public static void Focus(bool focus) {
+            foreach (var c in objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).Where(Runs).ToList()) {
+                var m = FindMethod(c.GetType(), "OnApplicationFocus");
+                try { m?.Invoke(c, new object[] { focus }); }
+                catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
+            }
+        }
+
         static bool Runs(Component c) => !c.destroyed && c.gameObject.activeInHierarchy && (!(c is Behaviour b) || b.enabled);
 
         internal static MethodInfo FindMethod(Type type, string name) {
