@@ -1,9 +1,14 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 public class PanelManager : MonoBehaviour
 {
     public HeroPanel heroPanel;
     public ItemCombiner itemCombiner;
+    public OutfitPanel outfitPanel;
+    public EquipPanel equipPanel;
+    // The clicker panels, lowest first.
+    public List<GameObject> clickerPanels = new List<GameObject>();
 
     public void OpenBagPanel() { }
     public void OpenTeamPanel() { }
@@ -16,5 +21,9 @@ public class PanelManager : MonoBehaviour
     public BagPanel GetBagPanel() { return null; }
     public OutfitPanel GetOutfitPanel() { return null; }
     public EquipPanel GetEquipPanel() { return null; }
-    public GameObject GetTopClickerPanel() { return null; }
+
+    public GameObject GetTopClickerPanel()
+    {
+        return clickerPanels.FindLast(p => p.activeInHierarchy);
+    }
 }

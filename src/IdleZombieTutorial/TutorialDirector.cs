@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 namespace IdleZombieTutorial
 {
@@ -32,9 +33,25 @@ namespace IdleZombieTutorial
             return flags & ~flag;
         }
 
+        // Waits on unscaled frames, so it keeps going while a tutorial screen pauses the game.
         public IEnumerator WaitUntilNothingIsOnScreen(CHECK_FOR_SCREEN_TYPE flags)
         {
-            yield break;
+            while (IsSomethingOnScreen(flags))
+            {
+                yield return null;
+            }
+        }
+
+        // Only the sub-panel popups count; an open bottom panel does not.
+        bool IsSomethingOnScreen(CHECK_FOR_SCREEN_TYPE flags)
+        {
+            if (flags.HasFlag(CHECK_FOR_SCREEN_TYPE.TUTORIAL_SCREEN) && tutorialSystem.IsShowingDisplay(string.Empty))
+                return true;
+
+            return flags.HasFlag(CHECK_FOR_SCREEN_TYPE.SUBPANEL_POPUP)
+                && (panelManager.outfitPanel.gameObject.activeInHierarchy
+                    || panelManager.equipPanel.gameObject.activeInHierarchy
+                    || panelManager.itemCombiner.gameObject.activeInHierarchy);
         }
 
         public bool IsUsingAD()
@@ -44,10 +61,12 @@ namespace IdleZombieTutorial
 
         public void SendPointerDownEvent(GameObject target)
         {
+            ExecuteEvents.Execute(target, new PointerEventData(EventSystem.current), ExecuteEvents.pointerDownHandler);
         }
 
         public void SendPointerUpEvent(GameObject target)
         {
+            ExecuteEvents.Execute(target, new PointerEventData(EventSystem.current), ExecuteEvents.pointerUpHandler);
         }
     }
 }
