@@ -8,6 +8,11 @@ public class GameUnit : MonoBehaviour
     public double maxhp = 100;
     protected double hp;
 
+    void Awake()
+    {
+        hp = maxhp;
+    }
+
     public double GetHP()
     {
         return hp;

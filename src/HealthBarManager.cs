@@ -3,6 +3,7 @@ using UnityEngine;
 public class HealthBarManager : MonoBehaviour
 {
     public static HealthBarManager Instance;
+    public HoverBar barPrefab;
 
     void Awake()
     {
@@ -11,6 +12,8 @@ public class HealthBarManager : MonoBehaviour
 
     public HoverBar MakeHealthBar(Transform target)
     {
-        return null;
+        HoverBar bar = Instantiate(barPrefab, transform);
+        bar.target = target;
+        return bar;
     }
 }

@@ -15,7 +15,8 @@ public class HeroManager : MonoBehaviour
 
     public GameUnit GetRandomAliveTarget()
     {
-        return null;
+        List<Ally> alive = allies.FindAll(a => a.GetHP() > 0);
+        return alive.Count == 0 ? null : alive[Random.Range(0, alive.Count)];
     }
 
     public double GetNewHeroPrice()

@@ -41,5 +41,18 @@ public class ItemManager : MonoBehaviour
 
     public void SpawnRandomItem(int wave, float delay, bool show)
     {
+        switch (Random.Range(0, 3))
+        {
+            case 0:
+                weaponInventory.Add(new Weapon { ItemKey = "Weapon", DPSADD = wave });
+                break;
+            case 1:
+                armorInventory.Add(new Armor { ItemKey = "Armor", DMGBLOCK = wave });
+                break;
+            default:
+                helmetInventory.Add(new Helmet { ItemKey = "Helmet", DMGBLOCK = wave });
+                break;
+        }
+        BagPanel.needRefresh = true;
     }
 }
