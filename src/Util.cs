@@ -30,7 +30,7 @@ public static class Util
     {
         int suffix = 0;
         double shown = amount;
-        while (System.Math.Abs(shown) >= 1000 && suffix < bignumSuffixes.Length - 1)
+        while (System.Math.Abs(shown) >= 999.995 && suffix < bignumSuffixes.Length - 1)
         {
             shown /= 1000;
             suffix++;
