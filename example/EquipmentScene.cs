@@ -13,8 +13,17 @@ public static class EquipmentScene
     public static EquipPanel Build()
     {
         Host.Reset();
+        Stock(Host.Make("Game", null, false, typeof(GameController)));
+        var canvas = Host.Make("Canvas", null, true, typeof(RectTransform));
+        return Parts(Host.Make("EquipPanel", canvas, false, typeof(RectTransform), typeof(EquipPanel)).GetComponent<EquipPanel>());
+    }
+
+    /// <summary>Adds to the inactive object the bag, the item sprites and the hero manager with one ally wearing
+    /// the pistol, and activates it.</summary>
+    public static void Stock(GameObject game)
+    {
         var keys = new[] { "pistol", "rifle", "minigun", "shotgun", "smg", "sniper", "vest", "plate", "cap" };
-        var game = Host.Make("Game", null, false, typeof(GameController), typeof(ItemManager), typeof(SpriteResource), typeof(HeroManager));
+        foreach (var t in new[] { typeof(ItemManager), typeof(SpriteResource), typeof(HeroManager) }) game.AddComponent(t);
         game.GetComponent<SpriteResource>().sprites = keys.Select(k => new Sprite(k)).ToArray();
         var items = game.GetComponent<ItemManager>();
         items.inventorylimit = 30;
@@ -26,13 +35,15 @@ public static class EquipmentScene
         game.GetComponent<HeroManager>().allies.Add(ally);
         game.SetActive(true);
         ally.gameObject.SetActive(true);
-        PoolManager.Pools.Create("UI");
+    }
 
+    /// <summary>Gives the (inactive) equip panel its parts, prefabs and the "UI" pool.</summary>
+    public static EquipPanel Parts(EquipPanel panel)
+    {
+        var go = panel.gameObject;
+        PoolManager.Pools.Create("UI");
         var itemPrefab = Host.Prefab("EquipPanelItem", typeof(RectTransform), typeof(EquipPanelItem), typeof(Image));
         itemPrefab.GetComponent<EquipPanelItem>().itemImg = itemPrefab.GetComponent<Image>();
-        var canvas = Host.Make("Canvas", null, true, typeof(RectTransform));
-        var go = Host.Make("EquipPanel", canvas, false, typeof(RectTransform), typeof(EquipPanel));
-        var panel = go.GetComponent<EquipPanel>();
         Set(panel, "equipPanelItemPrefab", itemPrefab);
         Set(panel, "equipPanelItemEmptyPrefab", Host.Prefab("EquipPanelItemEmpty", typeof(RectTransform)));
         panel.container = Host.Make("Container", go, true, typeof(RectTransform)).transform;

@@ -82,7 +82,7 @@ public static class TutorialScene
         for (int i = 0; i < frames; i++)
         {
             Host.Frame();
-            var shown = Array.Find(Screens, s => r.system.IsShowingDisplay(s));
+            var shown = r.system.GetComponentInChildren<TutorialScreen>()?.name;
             if (shown != null) return shown;
         }
         return null;

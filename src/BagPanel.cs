@@ -6,5 +6,6 @@ public class BagPanel : MonoBehaviour
 
     public void OpenCombiner()
     {
+        GetComponentInParent<PanelManager>().itemCombiner.gameObject.SetActive(true);
     }
 }

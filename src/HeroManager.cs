@@ -18,8 +18,11 @@ public class HeroManager : MonoBehaviour
         return null;
     }
 
+    // Each hero already in the team adds this much to the new hero's price.
+    public double newHeroPricePerAlly = 100;
+
     public double GetNewHeroPrice()
     {
-        return 0;
+        return newHeroPricePerAlly * allies.Count;
     }
 }

@@ -6,5 +6,25 @@ public class HeroPanelItem : MonoBehaviour
     public Ally attachedAlly;
     public Button upgBtn;
 
-    public void OpenOutfitPanel() { }
+    void Awake()
+    {
+        upgBtn.onClick.AddListener(Upgrade);
+    }
+
+    void Upgrade()
+    {
+        double cost = attachedAlly.GetUpgradeCost();
+        if (GameController.Instance.currentGold < cost)
+        {
+            return;
+        }
+        GameController.Instance.currentGold -= cost;
+        attachedAlly.level++;
+    }
+
+    public void OpenOutfitPanel()
+    {
+        EquipPanel.currentAlly = attachedAlly;
+        GetComponentInParent<PanelManager>().GetOutfitPanel().gameObject.SetActive(true);
+    }
 }

@@ -4,12 +4,27 @@ public class UpgradePanel : MonoBehaviour
 {
     public UpgradeData upgradedata;
 
-    public double GetUpgradeCost() { return 0; }
-    public void ClickUpgrade() { }
+    public double GetUpgradeCost()
+    {
+        return upgradedata.costPerLevel * upgradedata.level;
+    }
+
+    public void ClickUpgrade()
+    {
+        double cost = GetUpgradeCost();
+        if (GameController.Instance.currentGold < cost)
+        {
+            return;
+        }
+        GameController.Instance.currentGold -= cost;
+        upgradedata.level++;
+    }
 }
 
 [System.Serializable]
 public class UpgradeData
 {
     public string Key;
+    public int level = 1;
+    public double costPerLevel = 50;
 }

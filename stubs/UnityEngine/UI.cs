@@ -73,6 +73,10 @@ namespace UnityEngine.UI {
         public void OnPointerClick(PointerEventData eventData) { if (interactable) onClick.Invoke(); }
     }
 
+    public class ScrollRect : MonoBehaviour {
+        public float verticalNormalizedPosition;
+    }
+
     public class InputField : MonoBehaviour {
         public string text = "";
     }
