@@ -19,8 +19,11 @@ public class HeroManager : MonoBehaviour
         return alive.Count == 0 ? null : alive[Random.Range(0, alive.Count)];
     }
 
+    // Each hero already in the team adds this much to the new hero's price.
+    public double newHeroPricePerAlly = 100;
+
     public double GetNewHeroPrice()
     {
-        return 0;
+        return newHeroPricePerAlly * allies.Count;
     }
 }
