@@ -7,6 +7,8 @@ public class HeroManager : MonoBehaviour
     public ForwardWall forwardWall;
     public GameUnit allyMech;
     public List<Ally> allies = new List<Ally>();
+    // Each hero already in the team adds this much to the new hero's price.
+    public double newHeroPricePerAlly = 100;
 
     void Awake()
     {
@@ -18,9 +20,6 @@ public class HeroManager : MonoBehaviour
         List<Ally> alive = allies.FindAll(a => a.GetHP() > 0);
         return alive.Count == 0 ? null : alive[Random.Range(0, alive.Count)];
     }
-
-    // Each hero already in the team adds this much to the new hero's price.
-    public double newHeroPricePerAlly = 100;
 
     public double GetNewHeroPrice()
     {
