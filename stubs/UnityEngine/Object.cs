@@ -31,6 +31,9 @@ namespace UnityEngine {
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => Host.Copy(original, parent, position, rotation, true);
         public static void Destroy(Object obj) => Host.Destroy(obj);
         public static void DestroyImmediate(Object obj) => Host.Destroy(obj);
+        /// <summary>The components of type T on the scene's active objects.</summary>
+        public static T[] FindObjectsOfType<T>() where T : Object =>
+            Host.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<T>().ToArray();
     }
 
     public class ScriptableObject : Object {
