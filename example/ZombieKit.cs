@@ -35,19 +35,14 @@ public static class ZombieKit
             spawner.spawnPoints.Add(Host.Make("SpawnPoint", spawner.gameObject).transform);
             spawner.spawnPoints[^1].position = p;
         }
-        spawner.models.Add(Model("Walker"));
-        spawner.models.Add(Model("Crawler"));
+        spawner.models.Add(EnemyScene.MakeModelPrefab("Walker").GetComponent<EnemyModel>());
+        spawner.models.Add(EnemyScene.MakeModelPrefab("Crawler").GetComponent<EnemyModel>());
         Resources.Add("Zombies/Walker", spawner.models[0].gameObject);
 
-        var mdl = Host.Prefab("ZombieController", typeof(EnemyController));
+        var (factory, audio) = EnemyScene.Services();
+        var mdl = EnemyScene.MakeControllerPrefab(factory, audio, "Zombies/Walker");
         var ctrl = mdl.GetComponent<EnemyController>();
-        ctrl.factoryPrefab = Host.Prefab("Factory", typeof(GameObjectFactory));
-        ctrl.audioPlayerPrefab = Host.Prefab("AudioPlayer", typeof(AudioPlayer));
-        ctrl.loadAutomatically = true;
-        ctrl.enemyModelResource = "Zombies/Walker";
         ctrl.flinchDuration = 0.4f;
-        ctrl.shadow = Host.Make("Shadow", mdl);
-        ctrl.handLedgePivot = Host.Make("HandLedgePivot", mdl).transform;
         ctrl.handLedgePivot.localPosition = new Vector3(0, 1.5f, 0.3f);
 
         var body = Host.Prefab("Zombie", typeof(EnemyZombie), typeof(NavMeshAgent), typeof(Rigidbody));
@@ -56,21 +51,6 @@ public static class ZombieKit
         zombie.attacksPerSecond = 1f;
         spawner.zombiePrefab = body;
         return spawner;
-    }
-
-    static EnemyModel Model(string name)
-    {
-        var go = Host.Prefab(name, typeof(EnemyModel), typeof(Animator));
-        var anim = go.GetComponent<EnemyModel>().animator = go.GetComponent<Animator>();
-        AnimatorState State(string state, string condition) => new AnimatorState { name = state, condition = condition };
-        anim.states = new List<AnimatorState>
-        {
-            State("Die", "IsDead"), State("Hurt", "Hurt"), State("Jump", "Jump"), State("LedgeJump", "LedgeJump"),
-            new AnimatorState { name = "Attack", condition = "IsAttacking", length = 0.6666667f, speedParameter = "AttackSpeed",
-                behaviours = { ScriptableObject.CreateInstance<StateMachineSendAttack>() } },
-            State("LedgeIdle", "IsLedgeIdle"), State("Run", "IsRunning"), State("Walk", "IsWalking"), State("Idle", ""),
-        };
-        return go.GetComponent<EnemyModel>();
     }
 
     public static T Unit<T>(string name, GameObject parent, Vector3 position, double hp, bool active = true) where T : GameUnit
