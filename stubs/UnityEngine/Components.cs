@@ -21,7 +21,6 @@ namespace UnityEngine {
         public float normalizedTime;
         public float length;
         public string name;
-        public bool IsName(string stateName) => name == stateName;
     }
 
     public abstract class StateMachineBehaviour : ScriptableObject {
@@ -46,8 +45,6 @@ namespace UnityEngine {
         public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v != 0;
         public void SetFloat(string name, float value) => parameters[name] = value;
         public float GetFloat(string name) => parameters.TryGetValue(name, out var v) ? v : 0;
-        public void SetInteger(string name, int value) => parameters[name] = value;
-        public int GetInteger(string name) => (int)GetFloat(name);
         public void SetTrigger(string name) { parameters[name] = 1; triggers.Add(name); }
         public void ResetTrigger(string name) { parameters[name] = 0; triggers.Remove(name); }
 
@@ -125,7 +122,6 @@ namespace UnityEngine {
     public class AudioSource : Behaviour {
         public AudioClip clip;
         public bool loop;
-        public float volume = 1f;
         bool playing;
         public float time;
         public bool isPlaying => playing;

@@ -67,7 +67,6 @@ public struct Vector3 : IEquatable<Vector3> {
             return m < 1e-5f ? zero : this / m;
         }
     }
-    public void Normalize() { this = normalized; }
 
     public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
     public static Vector3 Cross(Vector3 a, Vector3 b) =>
@@ -113,21 +112,10 @@ public struct Vector3 : IEquatable<Vector3> {
         return current + diff / dist * maxDistanceDelta;
     }
 
-    public static Vector3 Project(Vector3 vector, Vector3 onNormal) {
-        float sqr = onNormal.sqrMagnitude;
-        if (sqr < 1e-15f) return zero;
-        return onNormal * (Dot(vector, onNormal) / sqr);
-    }
-
     public static Vector3 ProjectOnPlane(Vector3 vector, Vector3 planeNormal) {
         float sqr = planeNormal.sqrMagnitude;
         if (sqr < 1e-15f) return vector;
         return vector - planeNormal * (Dot(vector, planeNormal) / sqr);
-    }
-
-    public static Vector3 ClampMagnitude(Vector3 vector, float maxLength) {
-        if (vector.sqrMagnitude > maxLength * maxLength) return vector.normalized * maxLength;
-        return vector;
     }
 
     public bool Equals(Vector3 o) => x.Equals(o.x) && y.Equals(o.y) && z.Equals(o.z);
@@ -331,52 +319,17 @@ public struct Quaternion : IEquatable<Quaternion> {
 
 public static class Mathf {
     public const float PI = MathF.PI;
-    public const float Infinity = float.PositiveInfinity;
-    public const float NegativeInfinity = float.NegativeInfinity;
-    public const float Epsilon = float.Epsilon;
-    public const float Deg2Rad = MathF.PI / 180f;
-    public const float Rad2Deg = 180f / MathF.PI;
 
     public static float Abs(float f) => MathF.Abs(f);
-    public static int Abs(int v) => Math.Abs(v);
-    public static float Min(float a, float b) => a < b ? a : b;
-    public static int Min(int a, int b) => a < b ? a : b;
-    public static float Max(float a, float b) => a > b ? a : b;
-    public static int Max(int a, int b) => a > b ? a : b;
     public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
-    public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
     public static float Clamp01(float value) => value < 0f ? 0f : value > 1f ? 1f : value;
-    public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-    public static float LerpUnclamped(float a, float b, float t) => a + (b - a) * t;
-    public static float InverseLerp(float a, float b, float value) => a != b ? Clamp01((value - a) / (b - a)) : 0f;
     public static float MoveTowards(float current, float target, float maxDelta) {
         if (MathF.Abs(target - current) <= maxDelta) return target;
         return current + Sign(target - current) * maxDelta;
     }
     public static float Sin(float f) => MathF.Sin(f);
-    public static float Cos(float f) => MathF.Cos(f);
-    public static float Tan(float f) => MathF.Tan(f);
-    public static float Asin(float f) => MathF.Asin(f);
-    public static float Acos(float f) => MathF.Acos(f);
-    public static float Atan(float f) => MathF.Atan(f);
-    public static float Atan2(float y, float x) => MathF.Atan2(y, x);
-    public static float Sqrt(float f) => MathF.Sqrt(f);
-    public static float Pow(float f, float p) => MathF.Pow(f, p);
     public static float Sign(float f) => f >= 0f ? 1f : -1f;
-    public static float Round(float f) => MathF.Round(f);
-    public static float Floor(float f) => MathF.Floor(f);
-    public static float Ceil(float f) => MathF.Ceiling(f);
-    public static int FloorToInt(float f) => (int)MathF.Floor(f);
     public static int CeilToInt(float f) => (int)MathF.Ceiling(f);
-    public static int RoundToInt(float f) => (int)MathF.Round(f);
-    public static bool Approximately(float a, float b) =>
-        MathF.Abs(b - a) < MathF.Max(1e-6f * MathF.Max(MathF.Abs(a), MathF.Abs(b)), 1e-6f * 8f);
-    public static float Repeat(float t, float length) => Clamp(t - MathF.Floor(t / length) * length, 0f, length);
-    public static float DeltaAngle(float current, float target) {
-        float d = Repeat(target - current, 360f);
-        if (d > 180f) d -= 360f;
-        return d;
-    }
 }
 
 public struct Rect {
@@ -387,13 +340,8 @@ public struct Rect {
     public float y { get => _y; set => _y = value; }
     public float width { get => _w; set => _w = value; }
     public float height { get => _h; set => _h = value; }
-    public float xMin => _x;
-    public float yMin => _y;
-    public float xMax => _x + _w;
-    public float yMax => _y + _h;
     public Vector2 min => new Vector2(_x, _y);
     public Vector2 max => new Vector2(_x + _w, _y + _h);
-    public Vector2 center => new Vector2(_x + _w / 2f, _y + _h / 2f);
     public Vector2 size => new Vector2(_w, _h);
     public override string ToString() =>
         string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", _x, _y, _w, _h);
@@ -417,7 +365,6 @@ public struct Plane {
     }
     public Vector3 normal { get => _normal; set => _normal = value; }
     public float distance { get => _distance; set => _distance = value; }
-    public float GetDistanceToPoint(Vector3 point) => Vector3.Dot(_normal, point) + _distance;
     public bool Raycast(Ray ray, out float enter) {
         float vdot = Vector3.Dot(ray.direction, _normal);
         if (MathF.Abs(vdot) < 1e-6f) { enter = 0f; return false; }
@@ -432,13 +379,9 @@ public struct Color : IEquatable<Color> {
     public Color(float r, float g, float b) { this.r = r; this.g = g; this.b = b; a = 1f; }
 
     public static Color white => new Color(1f, 1f, 1f, 1f);
-    public static Color black => new Color(0f, 0f, 0f, 1f);
     public static Color red => new Color(1f, 0f, 0f, 1f);
     public static Color green => new Color(0f, 1f, 0f, 1f);
-    public static Color blue => new Color(0f, 0f, 1f, 1f);
-    public static Color yellow => new Color(1f, 0.92156863f, 0.015686275f, 1f);
     public static Color clear => new Color(0f, 0f, 0f, 0f);
-    public static Color gray => new Color(0.5f, 0.5f, 0.5f, 1f);
 
     public static bool operator ==(Color x, Color y) {
         float dr = x.r - y.r, dg = x.g - y.g, db = x.b - y.b, da = x.a - y.a;

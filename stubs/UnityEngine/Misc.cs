@@ -44,7 +44,6 @@ namespace UnityEngine {
             System.Console.WriteLine(kind + text);
         }
         public static void Log(object message) => Write("[log] ", message);
-        public static void LogWarning(object message) => Write("[warning] ", message);
         public static void LogError(object message) => Write("[error] ", message);
     }
 
@@ -52,9 +51,7 @@ namespace UnityEngine {
         static readonly Dictionary<string, string> values = new Dictionary<string, string>();
         public static void SetInt(string key, int value) => values[key] = value.ToString(CultureInfo.InvariantCulture);
         public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out var v) && int.TryParse(v, out var i) ? i : defaultValue;
-        public static bool HasKey(string key) => values.ContainsKey(key);
         public static void DeleteAll() => values.Clear();
-        public static void Save() { }
     }
 
     public static class Resources {
@@ -74,14 +71,13 @@ namespace UnityEngine {
     }
 
     public static class Input {
-        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => up.Contains(key);
         /// <summary>Host side: the user presses a key; it reads as down for the next frame.</summary>
         public static void Press(KeyCode key) { if (held.Add(key)) down.Add(key); }
-        public static void Release(KeyCode key) { if (held.Remove(key)) up.Add(key); }
-        internal static void EndFrame() { down.Clear(); up.Clear(); }
-        internal static void Reset() { held.Clear(); down.Clear(); up.Clear(); }
+        public static void Release(KeyCode key) => held.Remove(key);
+        internal static void EndFrame() => down.Clear();
+        internal static void Reset() { held.Clear(); down.Clear(); }
     }
 }

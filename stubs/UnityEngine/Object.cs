@@ -30,7 +30,6 @@ namespace UnityEngine {
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Host.Copy(original, null, position, rotation, true);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => Host.Copy(original, parent, position, rotation, true);
         public static void Destroy(Object obj) => Host.Destroy(obj);
-        public static void DestroyImmediate(Object obj) => Host.Destroy(obj);
         /// <summary>The components of type T on the scene's active objects.</summary>
         public static T[] FindObjectsOfType<T>() where T : Object =>
             Host.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<T>().ToArray();
@@ -99,7 +98,6 @@ namespace UnityEngine {
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public Component GetComponent(Type type) => gameObject.GetComponent(type);
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
-        public bool CompareTag(string tag) => gameObject.tag == tag;
 
         public T GetComponentInParent<T>() {
             for (var t = transform; t != null; t = t.parent) {
@@ -144,7 +142,6 @@ namespace UnityEngine {
                 if (gameObject != null && gameObject.activeInHierarchy) Host.Call(this, value ? "OnEnable" : "OnDisable");
             }
         }
-        public bool isActiveAndEnabled => enabled && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour {
@@ -152,8 +149,6 @@ namespace UnityEngine {
         public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
         public void StopCoroutine(IEnumerator routine) => Host.StopCoroutines(c => c.routine == routine);
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopAllCoroutines() => Host.StopCoroutines(c => c.owner == this);
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class Transform : Component, IEnumerable {
@@ -215,7 +210,6 @@ namespace UnityEngine {
             var s = lossyScale;
             return new Vector3(d.x / s.x, d.y / s.y, d.z / s.z);
         }
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
         public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
         public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
@@ -230,7 +224,6 @@ namespace UnityEngine {
             else rotation = q * rotation;
         }
         public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
-        public void Translate(Vector3 translation) => position += rotation * translation;
     }
 
     public sealed class RectTransform : Transform {
