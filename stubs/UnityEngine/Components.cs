@@ -85,11 +85,10 @@ namespace UnityEngine {
     public class Rigidbody : Component {
         public Vector3 velocity;
         public bool isKinematic;
-        public float mass = 1f;
 
         internal override void Simulate() {
             if (isKinematic) return;
-            foreach (var force in GetComponents<ConstantForce>().Where(f => f.enabled)) velocity += force.force / mass * Time.deltaTime;
+            foreach (var force in GetComponents<ConstantForce>().Where(f => f.enabled)) velocity += force.force * Time.deltaTime;
             transform.position += velocity * Time.deltaTime;
         }
     }

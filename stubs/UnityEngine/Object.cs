@@ -7,8 +7,6 @@ using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine {
-    public enum Space { World, Self }
-
     public class Object {
         internal bool destroyed;
         string name_;
@@ -96,7 +94,6 @@ namespace UnityEngine {
         public override string name { get => gameObject.name; set => gameObject.name = value; }
         public string tag { get => gameObject.tag; set => gameObject.tag = value; }
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
 
         public T GetComponentInParent<T>() {
@@ -151,7 +148,7 @@ namespace UnityEngine {
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
     }
 
-    public class Transform : Component, IEnumerable {
+    public class Transform : Component {
         internal readonly List<Transform> children = new List<Transform>();
         Transform parent_;
         Vector3 localPosition_;
@@ -173,7 +170,7 @@ namespace UnityEngine {
             get => parent_ == null ? localRotation_ : parent_.rotation * localRotation_;
             set => localRotation_ = parent_ == null ? value : Quaternion.Inverse(parent_.rotation) * value;
         }
-        public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
+        public Vector3 forward => rotation * Vector3.forward;
         public Vector3 up => rotation * Vector3.up;
         public Vector3 right => rotation * Vector3.right;
 
@@ -181,7 +178,6 @@ namespace UnityEngine {
         public Transform root => parent_ == null ? this : parent_.root;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
         public Transform Find(string name) => children.FirstOrDefault(c => c.name == name);
 
         public void SetParent(Transform newParent) => SetParent(newParent, true);
@@ -218,12 +214,7 @@ namespace UnityEngine {
             var dir = worldPosition - position;
             if (dir.sqrMagnitude > 1e-10f) rotation = Quaternion.LookRotation(dir, worldUp);
         }
-        public void Rotate(Vector3 eulers, Space relativeTo = Space.Self) {
-            var q = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self) localRotation_ = localRotation_ * q;
-            else rotation = q * rotation;
-        }
-        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
+        public void Rotate(Vector3 eulers) => localRotation_ = localRotation_ * Quaternion.Euler(eulers);
     }
 
     public sealed class RectTransform : Transform {

@@ -66,9 +66,8 @@ namespace UnityEngine.UI {
 
     public class Button : MonoBehaviour, IPointerClickHandler {
         [Serializable] public class ButtonClickedEvent : UnityEvent { }
-        public bool interactable = true;
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
-        public void OnPointerClick(PointerEventData eventData) { if (interactable) onClick.Invoke(); }
+        public void OnPointerClick(PointerEventData eventData) => onClick.Invoke();
     }
 
     public class ScrollRect : MonoBehaviour {
