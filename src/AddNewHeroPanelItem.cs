@@ -6,12 +6,10 @@ public class AddNewHeroPanelItem : MonoBehaviour
 
     public void BuyHero()
     {
-        double price = HeroManager.Instance.GetNewHeroPrice();
-        if (GameController.Instance.currentGold < price)
+        if (!GameController.Instance.SpendGold(HeroManager.Instance.GetNewHeroPrice()))
         {
             return;
         }
-        GameController.Instance.currentGold -= price;
         var ally = Instantiate(allyPrefab).GetComponent<Ally>();
         HeroManager.Instance.allies.Add(ally);
         GetComponentInParent<HeroPanel>().AddHeroPanelItem(ally);

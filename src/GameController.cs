@@ -22,4 +22,17 @@ public class GameController : MonoBehaviour
     {
         Instance = this;
     }
+
+    /// <summary>
+    /// Spends the amount when the gold covers it; a short balance buys nothing.
+    /// </summary>
+    public bool SpendGold(double amount)
+    {
+        if (currentGold < amount)
+        {
+            return false;
+        }
+        currentGold -= amount;
+        return true;
+    }
 }

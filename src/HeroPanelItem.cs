@@ -13,13 +13,10 @@ public class HeroPanelItem : MonoBehaviour
 
     void Upgrade()
     {
-        double cost = attachedAlly.GetUpgradeCost();
-        if (GameController.Instance.currentGold < cost)
+        if (GameController.Instance.SpendGold(attachedAlly.GetUpgradeCost()))
         {
-            return;
+            attachedAlly.level++;
         }
-        GameController.Instance.currentGold -= cost;
-        attachedAlly.level++;
     }
 
     public void OpenOutfitPanel()

@@ -11,13 +11,10 @@ public class UpgradePanel : MonoBehaviour
 
     public void ClickUpgrade()
     {
-        double cost = GetUpgradeCost();
-        if (GameController.Instance.currentGold < cost)
+        if (GameController.Instance.SpendGold(GetUpgradeCost()))
         {
-            return;
+            upgradedata.level++;
         }
-        GameController.Instance.currentGold -= cost;
-        upgradedata.level++;
     }
 }
 
