@@ -41,10 +41,7 @@ namespace PathologicalGames {
                 instance = Instantiate(prefab, parent).transform;
             }
             spawned.Add((prefab, instance));
-            foreach (var script in instance.GetComponents<MonoBehaviour>()) {
-                var m = Host.FindMethod(script.GetType(), "OnSpawned");
-                if (m != null) m.Invoke(script, new object[] { this });
-            }
+            foreach (var script in instance.GetComponents<MonoBehaviour>()) Host.Call(script, "OnSpawned", this);
             return instance;
         }
 

@@ -83,11 +83,8 @@ namespace UnityEngine {
 
         /// <summary>The application gains or loses focus: OnApplicationFocus(focus) on every running script.</summary>
         public static void Focus(bool focus) {
-            foreach (var c in objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).Where(Runs).ToList()) {
-                var m = FindMethod(c.GetType(), "OnApplicationFocus");
-                try { m?.Invoke(c, new object[] { focus }); }
-                catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
-            }
+            foreach (var c in objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).Where(Runs).ToList())
+                Call(c, "OnApplicationFocus", focus);
         }
 
         static bool Runs(Component c) => !c.destroyed && c.gameObject.activeInHierarchy && (!(c is Behaviour b) || b.enabled);
@@ -100,11 +97,13 @@ namespace UnityEngine {
             return methods[(type, name)] = found;
         }
 
-        internal static void Call(Component c, string name) {
+        /// <summary>Calls the script's method of that name, handing it the value if it takes one; false when it has none.</summary>
+        internal static bool Call(Component c, string name, object value = null) {
             var m = FindMethod(c.GetType(), name);
-            if (m == null || m.GetParameters().Length != 0) return;
-            try { m.Invoke(c, null); }
+            if (m == null) return false;
+            try { m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { value }); }
             catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
+            return true;
         }
 
         internal static void Activate(Component c) {

@@ -118,13 +118,8 @@ namespace UnityEngine {
         /// <summary>Calls the named method on every script of this object; a missing receiver is an error.</summary>
         public void SendMessage(string methodName, object value = null) {
             bool received = false;
-            foreach (var c in gameObject.components.ToArray()) {
-                if (!(c is MonoBehaviour)) continue;
-                var m = Host.FindMethod(c.GetType(), methodName);
-                if (m == null) continue;
-                m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { value });
-                received = true;
-            }
+            foreach (var c in gameObject.components.OfType<MonoBehaviour>().ToArray())
+                received |= Host.Call(c, methodName, value);
             if (!received) Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
     }
