@@ -26,13 +26,19 @@ public static class BattleScene
     {
         Build();
         Console.WriteLine("battle: the wall faces +z at z=0, allies at z=-3, zombies come from z=8");
-        ZombieKit.Play(18f,
+        ZombieKit.Play(19f,
             (0.5f, () => ZombieKit.Shoot(0, 150)),
             (2f, () => ZombieKit.Shoot(0, 40, 0.5f)),
             (15.5f, () =>
             {
                 Console.WriteLine("  the ally mech comes in");
                 HeroManager.Instance.allyMech.gameObject.SetActive(true);
+            }),
+            (18f, () =>
+            {
+                Console.WriteLine("  every ally and the mech fall");
+                HeroManager.Instance.allies.ForEach(a => a.Damage(1000));
+                HeroManager.Instance.allyMech.Damage(1000);
             }));
         Console.WriteLine($"bag: {ItemManager.Instance.weaponInventory.Count} weapons, {ItemManager.Instance.armorInventory.Count} armors, {ItemManager.Instance.helmetInventory.Count} helmets");
     }

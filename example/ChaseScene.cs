@@ -38,6 +38,7 @@ public static class ChaseScene
         Console.WriteLine("chase: the vehicle drives +z, its link runs from z=-3 on the ground to z=-1.2 on the deck");
         ZombieKit.Play(12f,
             (2f, () => ZombieKit.Shoot(1, 150)),
+            (6.9f, () => ZombieKit.Shoot(2, 150)),
             (7f, () => ZombieKit.Shoot(0, 30)),
             (9f, () => ZombieKit.Shoot(1, 30)));
     }

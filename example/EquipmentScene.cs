@@ -105,5 +105,6 @@ public static class EquipmentScene
         EquipPanel.Toast("Sold extra weapons", Color.green);
         Host.Frame();
         Console.WriteLine($"toast: \"{panel.toasttxt.text}\" {panel.toasttxt.color} box={panel.toastbox.activeSelf}");
+        Console.WriteLine($"slots left at the scene root: {UnityEngine.Object.FindObjectsOfType<RectTransform>().Count(t => t.parent == null && t.name.StartsWith("EquipPanelItem"))}");
     }
 }

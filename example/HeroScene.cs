@@ -96,6 +96,7 @@ public static class HeroScene
         Host.Frame();
         Say($"loaded {m.name}, {c.weaponModel.name} on {c.weaponModel.transform.parent.name}, anim {m.animator.currentState}, IK target {m.aimIK.solver.target.name}, aim {m.aimIK.solver.transform.name}");
         Say($"LoadWeaponModel(\"Weapons/Nope\") {c.LoadWeaponModel("Weapons/Nope")}");
+        Say($"LoadBulletModel(\"Fx/Bulet\") {c.LoadBulletModel("Fx/Bulet")}, LoadBloodFx(\"Fx/Blod\") {c.LoadBloodFx("Fx/Blod")}");
         c.findTargetAutomatically = c.lookAtTargetAutomatically = true;
         c.Attack();
         Say("find target, look at it, Attack (pistol, every 0.1 s)");

@@ -18,6 +18,7 @@ public class EnemyZombie : MonoBehaviour
     HoverBar hpbar;
     Transform currTarget;
     bool isJumping;
+    IEnumerator jump;
     bool isOnVehicle;
     bool isClinging;
     double hp;
@@ -319,6 +320,7 @@ public class EnemyZombie : MonoBehaviour
                 {
                     currTarget = null;
                     ChangeState(AiState.Idle);
+                    return;
                 }
                 else
                 {
@@ -334,9 +336,11 @@ public class EnemyZombie : MonoBehaviour
                 }
                 break;
             case AiState.Dead:
-                // A new iterator is created here, so this stops no running Parabola. A jump still
-                // in progress finishes on its own.
-                StopCoroutine(Parabola(agent));
+                // The running jump is stopped, so a zombie killed mid-jump is not landed.
+                if (jump != null)
+                {
+                    StopCoroutine(jump);
+                }
 
                 //Chance of getting an item upon death
                 float itemchance = UnityEngine.Random.Range(0f, 1f);
@@ -376,8 +380,7 @@ public class EnemyZombie : MonoBehaviour
                 break;
         }
 
-        // The state is recorded after the switch, but the Moving case may already have recursed
-        // into Idle. Moving then overwrites that result.
+        // The Moving case returns once it has recursed into Idle, so Idle stays recorded.
         currState = newState;
     }
 
@@ -655,7 +658,8 @@ public class EnemyZombie : MonoBehaviour
                         if (agent.isOnOffMeshLink && !isJumping)
                         {
                             isJumping = true;
-                            StartCoroutine(Parabola(agent));
+                            jump = Parabola(agent);
+                            StartCoroutine(jump);
                         }
 
                     }

@@ -149,12 +149,12 @@ public class EquipPanel : MonoBehaviour
         equipPanelItemInstances.Clear();
 
         // Despawn all children
-        for (int i = 0; i < container.transform.childCount; i++)
+        for (int i = container.transform.childCount - 1; i >= 0; i--)
         {
             Transform t = container.transform.GetChild(i);
             SpawnPool sp = PoolManager.Pools["UI"];
-            // This despawns by index while iterating. Any child that is still attached after
-            // PoolManager's reparenting is then cut loose by DetachChildren below.
+            // The pool moves each despawned child out of the container, so the loop runs from the
+            // last child down.
             sp.Despawn(container.transform.GetChild(i));
         }
 

@@ -79,6 +79,9 @@ public class BattleTests
         Host.Run(1);
         Assert.Null(Target(z));
         Assert.Equal(start, z.transform.position);
+        Assert.Equal(EnemyZombie.AiState.Idle, z.GetCurrentState());
+        Host.Frame();
+        Assert.Equal(EnemyZombie.AiState.Idle, z.GetCurrentState());
         HeroManager.Instance.allies.Add(ZombieKit.Unit<Ally>("Ally3", null, new Vector3(0, 0, -3), 40));
         RunUntil(() => Target(z) == HeroManager.Instance.forwardWall.transform, 0.1f);
     }
@@ -208,15 +211,18 @@ public class BattleTests
     }
 
     [Fact]
-    public void ChaseGroundZombieDoesNotFlinchAndIsThrownBackOnDeath()
+    public void ChaseGroundZombieDoesNotFlinchAndIsThrownBackOnDeathEvenMidJump()
     {
         var spawner = ChaseScene.Build();
         Host.Frame();
         var z = spawner.zombies[0];
         z.Damage(10);
         Assert.False(Controller(z).IsFlinching);
+        RunUntil(() => ZombieKit.Field<bool>(z, "isJumping"));
         z.Damage(1000);
-        Host.Frame();
+        Host.Run(2);
+        Assert.Equal(EnemyZombie.AiState.Dead, z.GetCurrentState());
+        Assert.False(ZombieKit.Field<bool>(z, "isOnVehicle") || ZombieKit.Field<bool>(z, "isClinging"));
         Assert.Equal(-GameEnvironment.Instance.GetMovementDir() * 7, z.GetComponent<Rigidbody>().velocity);
     }
 

@@ -27,6 +27,12 @@ public class EquipmentTests
         Assert.Equal("minigun", panel.equipPanelItemInstances[0].itemImg.sprite.name);
         Assert.Equal("pistol", S.Worn(panel));
         Assert.Equal(150, ((RectTransform)panel.container).sizeDelta.y);
+        for (int i = 0; i < 3; i++)
+        {
+            S.Open(panel, Mode.Weapon);
+        }
+        Assert.Equal(5, panel.container.childCount);
+        Assert.DoesNotContain(Object.FindObjectsOfType<RectTransform>(), t => t.parent == null && t.name.StartsWith("EquipPanelItem"));
     }
 
     [Fact]

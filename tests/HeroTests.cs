@@ -51,6 +51,8 @@ public class HeroTests
         Host.Frames(2);
         Assert.Equal(2, HeroScene.Bullets);
         Assert.True(HeroScene.enemy.IsFlinching);
+        Assert.False(c.LoadBulletModel("Fx/Bulet"));
+        Assert.Contains("Debug Null: Fx/Bulet", Debug.messages);
         c.rateOfFire = 0.01f;
         c.LoadWeaponModel("Weapons/Minigun");
         Host.Frames(30);
@@ -86,6 +88,7 @@ public class HeroTests
     public void HurtFlinchesAndDieTurnsAimOff()
     {
         var c = HeroScene.Build();
+        Assert.False(c.LoadBloodFx("Fx/Blod"));
         c.Hurt();
         var blood = Object.FindObjectsOfType<ParticleSystem>().Single(p => p.name == "Blood(Clone)");
         Assert.Equal(0, Vector3.Distance(c.bloodSpawnPoint.position, blood.transform.position), 3);

@@ -101,12 +101,14 @@ public class HeroController : MonoBehaviour {
     public TargetHelper targetHelper;
 
     public bool LoadBloodFx(string resourcePath = "") {
-        // An empty argument falls back to the inspector field; the loaded prefab is stored even
-        // when null, so a failed load clears any earlier prefab.
+        // An empty argument falls back to the inspector field; a failed load keeps the earlier
+        // prefab.
         resourcePath = resourcePath == string.Empty ? this.bloodFxResource : resourcePath;
         GameObject modelPrefab = Resources.Load(resourcePath) as GameObject;
         bool ret = Util.DebugNull(modelPrefab, resourcePath);
-        this.bloodFxPrefab = modelPrefab;
+        if (ret) {
+            this.bloodFxPrefab = modelPrefab;
+        }
         return ret;
     }
 
@@ -116,13 +118,15 @@ public class HeroController : MonoBehaviour {
 
     /// <summary>
     /// Same fallback as LoadBloodFx: an empty path uses bulletModelResource and a failed load
-    /// stores null.
+    /// keeps the earlier prefab.
     /// </summary>
     public bool LoadBulletModel(string resourcePath = "") {
         resourcePath = resourcePath == string.Empty ? this.bulletModelResource : resourcePath;
         GameObject modelPrefab = Resources.Load(resourcePath) as GameObject;
         bool ret = Util.DebugNull(modelPrefab, resourcePath);
-        this.bulletPrefab = modelPrefab;
+        if (ret) {
+            this.bulletPrefab = modelPrefab;
+        }
         return ret;
     }
 
