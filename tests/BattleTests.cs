@@ -26,7 +26,7 @@ public class BattleTests
         var spawner = BattleScene.Build();
         Host.Frame();
         var z = Assert.Single(spawner.zombies);
-        Assert.True(PoolManager.Pools["Enemies"].IsSpawned(z.transform));
+        Assert.True(z.gameObject.activeInHierarchy);
         Assert.Equal(EnemyZombie.AiState.Moving, z.GetCurrentState());
         Assert.Equal(100, z.GetHP());
         var model = Assert.Single(Controller(z).GetComponentsInChildren<EnemyModel>());

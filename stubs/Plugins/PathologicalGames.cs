@@ -1,6 +1,5 @@
 // Stand-in for the PathologicalGames pooling plug-in: named pools that reuse despawned instances.
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 
 namespace PathologicalGames {
@@ -10,14 +9,11 @@ namespace PathologicalGames {
 
     public class SpawnPoolsDict : Dictionary<string, SpawnPool> {
         public SpawnPool Create(string poolName) {
-            var pool = new GameObject(poolName + "Pool").AddComponent<SpawnPool>();
-            pool.poolName = poolName;
-            return this[poolName] = pool;
+            return this[poolName] = new GameObject(poolName + "Pool").AddComponent<SpawnPool>();
         }
     }
 
     public class SpawnPool : MonoBehaviour {
-        public string poolName;
         readonly List<(GameObject prefab, Transform instance)> despawned = new List<(GameObject, Transform)>();
         readonly List<(GameObject prefab, Transform instance)> spawned = new List<(GameObject, Transform)>();
 
@@ -53,7 +49,5 @@ namespace PathologicalGames {
             instance.gameObject.SetActive(false);
             instance.SetParent(transform, false);
         }
-
-        public bool IsSpawned(Transform instance) => spawned.Any(s => s.instance == instance);
     }
 }

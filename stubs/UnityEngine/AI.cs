@@ -4,7 +4,6 @@ using System.Linq;
 
 namespace UnityEngine {
     public struct OffMeshLinkData {
-        public Vector3 startPos;
         public Vector3 endPos;
     }
 
@@ -40,7 +39,7 @@ namespace UnityEngine {
             if (!stopped) transform.position = Vector3.MoveTowards(transform.position, goal, speed * Time.deltaTime);
             if (link && transform.position == goal) {
                 isOnOffMeshLink = true;
-                currentOffMeshLinkData = new OffMeshLinkData { startPos = goal, endPos = link.endTransform.position };
+                currentOffMeshLinkData = new OffMeshLinkData { endPos = link.endTransform.position };
             }
         }
     }

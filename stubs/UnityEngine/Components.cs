@@ -19,19 +19,14 @@ namespace UnityEngine {
 
     public struct AnimatorStateInfo {
         public float normalizedTime;
-        public float length;
-        public string name;
     }
 
     public abstract class StateMachineBehaviour : ScriptableObject {
-        public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
     }
 
     public class Animator : Behaviour {
         public List<AnimatorState> states = new List<AnimatorState>();
-        public float speed = 1f;
         readonly Dictionary<string, float> parameters = new Dictionary<string, float>();
         readonly HashSet<string> triggers = new HashSet<string>();
         readonly Dictionary<AnimatorState, List<StateMachineBehaviour>> running = new Dictionary<AnimatorState, List<StateMachineBehaviour>>();
@@ -56,7 +51,7 @@ namespace UnityEngine {
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) =>
-            new AnimatorStateInfo { normalizedTime = normalizedTime, length = current?.length ?? 0, name = current?.name };
+            new AnimatorStateInfo { normalizedTime = normalizedTime };
 
         List<StateMachineBehaviour> Behaviours(AnimatorState state) {
             if (!running.TryGetValue(state, out var list))
@@ -68,16 +63,14 @@ namespace UnityEngine {
             var next = states.FirstOrDefault(s => !string.IsNullOrEmpty(s.condition) && GetBool(s.condition))
                        ?? states.FirstOrDefault(s => string.IsNullOrEmpty(s.condition));
             if (next != current) {
-                if (current != null) foreach (var b in Behaviours(current)) b.OnStateExit(this, GetCurrentAnimatorStateInfo(0), 0);
                 current = next;
                 normalizedTime = 0;
                 if (current == null) return;
                 if (triggers.Remove(current.condition)) parameters[current.condition] = 0;
-                foreach (var b in Behaviours(current)) b.OnStateEnter(this, GetCurrentAnimatorStateInfo(0), 0);
             }
             if (current == null) return;
             float stateSpeed = string.IsNullOrEmpty(current.speedParameter) ? 1 : GetFloat(current.speedParameter);
-            normalizedTime += Time.deltaTime * speed * stateSpeed / current.length;
+            normalizedTime += Time.deltaTime * stateSpeed / current.length;
             foreach (var b in Behaviours(current)) b.OnStateUpdate(this, GetCurrentAnimatorStateInfo(0), 0);
         }
     }
@@ -141,7 +134,6 @@ namespace UnityEngine {
     }
 
     public class Renderer : Component {
-        public bool enabled = true;
         public Material[] sharedMaterials = new Material[0];
     }
 

@@ -4,51 +4,24 @@ using System.Globalization;
 
 namespace UnityEngine {
 
-public struct Vector2 : IEquatable<Vector2> {
+public struct Vector2 {
     public float x, y;
     public Vector2(float x, float y) { this.x = x; this.y = y; }
 
-    public static Vector2 zero => new Vector2(0f, 0f);
-    public static Vector2 one => new Vector2(1f, 1f);
-
-    public float magnitude => MathF.Sqrt(x * x + y * y);
-    public float sqrMagnitude => x * x + y * y;
-
-    public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
     public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
-    public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
-    public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
-    public static Vector2 operator *(float d, Vector2 a) => new Vector2(a.x * d, a.y * d);
-    public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
-    public static bool operator ==(Vector2 a, Vector2 b) {
-        float dx = a.x - b.x, dy = a.y - b.y;
-        return dx * dx + dy * dy < 1e-10f;
-    }
-    public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
 
     public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0f);
-    public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
-
-    public bool Equals(Vector2 o) => x.Equals(o.x) && y.Equals(o.y);
-    public override bool Equals(object obj) => obj is Vector2 o && Equals(o);
-    public override int GetHashCode() => HashCode.Combine(x, y);
-    public override string ToString() =>
-        string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2})", x, y);
 }
 
 public struct Vector3 : IEquatable<Vector3> {
     public float x, y, z;
     public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-    public Vector3(float x, float y) { this.x = x; this.y = y; z = 0f; }
 
     public static Vector3 zero => new Vector3(0f, 0f, 0f);
     public static Vector3 one => new Vector3(1f, 1f, 1f);
     public static Vector3 up => new Vector3(0f, 1f, 0f);
-    public static Vector3 down => new Vector3(0f, -1f, 0f);
     public static Vector3 forward => new Vector3(0f, 0f, 1f);
-    public static Vector3 back => new Vector3(0f, 0f, -1f);
     public static Vector3 right => new Vector3(1f, 0f, 0f);
-    public static Vector3 left => new Vector3(-1f, 0f, 0f);
 
     public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
     public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
@@ -119,13 +92,11 @@ public struct Vector3 : IEquatable<Vector3> {
     }
 
     public bool Equals(Vector3 o) => x.Equals(o.x) && y.Equals(o.y) && z.Equals(o.z);
-    public override bool Equals(object obj) => obj is Vector3 o && Equals(o);
-    public override int GetHashCode() => HashCode.Combine(x, y, z);
     public override string ToString() =>
         string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2})", x, y, z);
 }
 
-public struct Quaternion : IEquatable<Quaternion> {
+public struct Quaternion {
     public float x, y, z, w;
     public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 
@@ -309,12 +280,6 @@ public struct Quaternion : IEquatable<Quaternion> {
         if (angle == 0f || angle <= maxDegreesDelta) return to;
         return SlerpUnclamped(from, to, maxDegreesDelta / angle);
     }
-
-    public bool Equals(Quaternion o) => x.Equals(o.x) && y.Equals(o.y) && z.Equals(o.z) && w.Equals(o.w);
-    public override bool Equals(object obj) => obj is Quaternion o && Equals(o);
-    public override int GetHashCode() => HashCode.Combine(x, y, z, w);
-    public override string ToString() =>
-        string.Format(CultureInfo.InvariantCulture, "({0:F5}, {1:F5}, {2:F5}, {3:F5})", x, y, z, w);
 }
 
 public static class Mathf {
@@ -335,16 +300,8 @@ public static class Mathf {
 public struct Rect {
     float _x, _y, _w, _h;
     public Rect(float x, float y, float width, float height) { _x = x; _y = y; _w = width; _h = height; }
-
-    public float x { get => _x; set => _x = value; }
-    public float y { get => _y; set => _y = value; }
-    public float width { get => _w; set => _w = value; }
-    public float height { get => _h; set => _h = value; }
     public Vector2 min => new Vector2(_x, _y);
     public Vector2 max => new Vector2(_x + _w, _y + _h);
-    public Vector2 size => new Vector2(_w, _h);
-    public override string ToString() =>
-        string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", _x, _y, _w, _h);
 }
 
 public struct Ray {
@@ -353,7 +310,6 @@ public struct Ray {
     public Vector3 origin { get => _origin; set => _origin = value; }
     public Vector3 direction { get => _direction; set => _direction = value.normalized; }
     public Vector3 GetPoint(float distance) => _origin + _direction * distance;
-    public override string ToString() => $"Origin: {_origin}, Dir: {_direction}";
 }
 
 public struct Plane {
@@ -363,8 +319,6 @@ public struct Plane {
         _normal = inNormal.normalized;
         _distance = -Vector3.Dot(_normal, inPoint);
     }
-    public Vector3 normal { get => _normal; set => _normal = value; }
-    public float distance { get => _distance; set => _distance = value; }
     public bool Raycast(Ray ray, out float enter) {
         float vdot = Vector3.Dot(ray.direction, _normal);
         if (MathF.Abs(vdot) < 1e-6f) { enter = 0f; return false; }
@@ -376,12 +330,10 @@ public struct Plane {
 public struct Color : IEquatable<Color> {
     public float r, g, b, a;
     public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-    public Color(float r, float g, float b) { this.r = r; this.g = g; this.b = b; a = 1f; }
 
     public static Color white => new Color(1f, 1f, 1f, 1f);
     public static Color red => new Color(1f, 0f, 0f, 1f);
     public static Color green => new Color(0f, 1f, 0f, 1f);
-    public static Color clear => new Color(0f, 0f, 0f, 0f);
 
     public static bool operator ==(Color x, Color y) {
         float dr = x.r - y.r, dg = x.g - y.g, db = x.b - y.b, da = x.a - y.a;
@@ -390,8 +342,6 @@ public struct Color : IEquatable<Color> {
     public static bool operator !=(Color x, Color y) => !(x == y);
 
     public bool Equals(Color o) => r.Equals(o.r) && g.Equals(o.g) && b.Equals(o.b) && a.Equals(o.a);
-    public override bool Equals(object obj) => obj is Color o && Equals(o);
-    public override int GetHashCode() => HashCode.Combine(r, g, b, a);
     public override string ToString() =>
         string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
 }

@@ -20,7 +20,6 @@ namespace UnityEngine {
         public static bool operator !=(Object a, Object b) => !(a == b);
         public static implicit operator bool(Object o) => !(o is null) && !o.destroyed;
         public override bool Equals(object other) => other is Object o ? this == o : other == null && destroyed;
-        public override int GetHashCode() => base.GetHashCode();
         public override string ToString() => name;
 
         public static T Instantiate<T>(T original) where T : Object => Host.Copy(original, null, null, null, true);
@@ -42,12 +41,10 @@ namespace UnityEngine {
         internal bool isAsset;
         bool active = true;
         public Transform transform { get; }
-        public GameObject gameObject => this;
         public string tag { get; set; } = "Untagged";
         public bool activeSelf => active;
         public bool activeInHierarchy => active && !isAsset && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] components) {
             this.name = name;
             transform = components.Contains(typeof(RectTransform)) ? new RectTransform() : new Transform();
@@ -68,8 +65,6 @@ namespace UnityEngine {
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
         public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
-        public T GetComponentInChildren<T>() => transform.GetComponentInChildren<T>();
-        public T GetComponentInParent<T>() => transform.GetComponentInParent<T>();
 
         public void SetActive(bool value) {
             if (active == value) return;
@@ -78,8 +73,6 @@ namespace UnityEngine {
             Host.HierarchyChanged(this, was);
         }
         internal void SetActiveSilently(bool value) => active = value;
-
-        public void SendMessage(string methodName, object value = null) => transform.SendMessage(methodName, value);
 
         public static GameObject[] FindGameObjectsWithTag(string tag) =>
             Host.objects.Where(o => o.tag == tag && o.activeInHierarchy).ToArray();
@@ -140,7 +133,6 @@ namespace UnityEngine {
         internal bool started;
         public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
         public void StopCoroutine(IEnumerator routine) => Host.StopCoroutines(c => c.routine == routine);
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
     }
 
     public class Transform : Component {
@@ -167,10 +159,8 @@ namespace UnityEngine {
         }
         public Vector3 forward => rotation * Vector3.forward;
         public Vector3 up => rotation * Vector3.up;
-        public Vector3 right => rotation * Vector3.right;
 
         public Transform parent { get => parent_; set => SetParent(value); }
-        public Transform root => parent_ == null ? this : parent_.root;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public Transform Find(string name) => children.FirstOrDefault(c => c.name == name);
@@ -203,7 +193,6 @@ namespace UnityEngine {
         }
         public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
-        public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
         public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
         public void LookAt(Vector3 worldPosition, Vector3 worldUp) {
             var dir = worldPosition - position;

@@ -53,7 +53,6 @@ namespace UnityEngine.UI {
     using UnityEngine.EventSystems;
 
     public class Graphic : MonoBehaviour {
-        public Color color = Color.white;
     }
 
     public class Text : Graphic {
