@@ -75,6 +75,10 @@ public static class EquipmentScene
     public static string Listed(EquipPanel panel) => string.Join(" ", Enumerable.Range(0, panel.container.childCount)
         .Select(i => panel.container.GetChild(i).GetComponent<EquipPanelItem>()?.attachedItem?.ItemKey ?? "_"));
 
+    /// <summary>Item slots cut loose at the scene root, where the pool never reuses them.</summary>
+    public static int LeftAtRoot() =>
+        UnityEngine.Object.FindObjectsOfType<RectTransform>().Count(t => t.parent == null && t.name.StartsWith("EquipPanelItem"));
+
     public static string Worn(EquipPanel panel) => panel.currentItem.itemImg.enabled ? panel.currentItem.itemImg.sprite.name : "none";
 
     static void Print(string step, EquipPanel panel)
@@ -105,6 +109,6 @@ public static class EquipmentScene
         EquipPanel.Toast("Sold extra weapons", Color.green);
         Host.Frame();
         Console.WriteLine($"toast: \"{panel.toasttxt.text}\" {panel.toasttxt.color} box={panel.toastbox.activeSelf}");
-        Console.WriteLine($"slots left at the scene root: {UnityEngine.Object.FindObjectsOfType<RectTransform>().Count(t => t.parent == null && t.name.StartsWith("EquipPanelItem"))}");
+        Console.WriteLine($"slots left at the scene root: {LeftAtRoot()}");
     }
 }

@@ -32,7 +32,7 @@ public class EquipmentTests
             S.Open(panel, Mode.Weapon);
         }
         Assert.Equal(5, panel.container.childCount);
-        Assert.DoesNotContain(Object.FindObjectsOfType<RectTransform>(), t => t.parent == null && t.name.StartsWith("EquipPanelItem"));
+        Assert.Equal(0, S.LeftAtRoot());
     }
 
     [Fact]
