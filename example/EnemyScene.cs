@@ -101,6 +101,7 @@ public static class EnemyScene
         Follow("PlatformJump (LERP) to (0,0,4) turned 90, then walk", () => c.PlatformJumpGrantTransformControl(t, new Vector3(0, 0, 4), Quaternion.Euler(0, 90, 0), EnemyController.CORE_ANIMATION_BEHAVIOR.WALK));
         c.interpolationTypeLedgeJump = EnemyController.JUMP_INTERPOLATION_TYPE.SLERP;
         Follow("LedgeJump (SLERP) onto ledge (0,3,8) facing 0; hand pivot (0,2,0.5)", () => c.LedgeJumpGrantTransformControl(t, new Vector3(0, 3, 8), Quaternion.identity));
+        Follow("PlatformJump (LERP) from the ledge down to (0,0,4)", () => c.PlatformJumpGrantTransformControl(t, new Vector3(0, 0, 4), Quaternion.identity));
         c.Die();
         c.Die();
         Host.Frame();

@@ -39,6 +39,12 @@ public class EnemyTests
         Host.Frame();
         Assert.Equal("Die", a.currentState);
         Assert.Equal(1, EnemyScene.Sounds("ZombieDie"));
+        var p = EnemyScene.MakeControllerPrefab(c.factoryPrefab, c.audioPlayerPrefab, "Zombies/Runner");
+        p.GetComponent<EnemyController>().loadAutomatically = false;
+        var bare = Object.Instantiate(p).GetComponent<EnemyController>();
+        Assert.True(bare.LoadModel());
+        bare.Run();
+        Assert.True(EnemyScene.Anim(bare).GetBool("IsRunning"));
     }
 
     [Fact]
@@ -63,6 +69,9 @@ public class EnemyTests
         Assert.True(c.IsLedged && c.IsLedgeIdling && !c.IsGrantedTransformControls);
         Host.Frame();
         Assert.False(c.shadow.activeSelf);
+        c.PlatformJumpGrantTransformControl(t, new Vector3(0, 0, 4), Quaternion.identity);
+        Host.Frames(36);
+        Assert.True(c.IsLanded && !c.IsLedged && c.shadow.activeSelf);
     }
 
     [Fact]

@@ -28,6 +28,10 @@ public class HeroTests
         var a = c.heroModel.animator;
         Assert.True(!c.IsDead && !a.GetBool("IsDead") && a.GetBool("UseMinigun") && !a.GetBool("UsePistol"));
         Assert.True(c.heroModel.aimIK.enabled && c.bodyRotateScript.enabled);
+        var p = Host.Prefab("Bare", typeof(HeroController));
+        var h = p.GetComponent<HeroController>();
+        (h.factoryPrefab, h.audioPlayerPrefab, h.targetHelperPrefab) = (c.factoryPrefab, c.audioPlayerPrefab, c.targetHelperPrefab);
+        Assert.True(Object.Instantiate(p).GetComponent<HeroController>().LoadHeroModelAndWeapon("Heroes/Soldier", "Weapons/Pistol"));
     }
 
     [Fact]
@@ -69,13 +73,21 @@ public class HeroTests
     public void AimsTurnsAboutTheVerticalAndFindsEnemies()
     {
         var c = HeroScene.Build();
+        c.findTargetAutomatically = true;
         c.SetTarget(new Vector3(5, 3, 5));
+        Host.Frame();
         c.LookAtTarget();
         Assert.True(Quaternion.Angle(Quaternion.Euler(0, 45, 0), c.heroModel.transform.rotation) < 0.01f);
-        c.findTargetAutomatically = true;
+        c.SetTarget((Transform)null);
         Host.Frame();
         c.LookAtTarget();
         Assert.Equal(21.8f, c.heroModel.transform.eulerAngles.y, 1);
+        c.Attack();
+        Host.Frame();
+        c.SetTarget(new Vector3(5, 3, 5));
+        Host.Run(0.6f);
+        Assert.False(HeroScene.enemy.IsFlinching);
+        c.StopAttack();
         c.AimAt(new Vector3(10, 0, 0));
         Host.Frames(5);
         Assert.Equal(0f, c.transform.eulerAngles.y, 3);

@@ -145,9 +145,11 @@ public class EnemyController : MonoBehaviour
     // Unity-Events
     private void OnEnable()
     {
-        // Reset reads enemyModel and animator, so a model must already be loaded when the
-        // component is enabled.
-        this.Reset();
+        // Reset reads enemyModel and animator, so it is skipped until a model is loaded.
+        if (this.enemyModel != null)
+        {
+            this.Reset();
+        }
     }
     private void Awake()
     {
@@ -226,8 +228,10 @@ public class EnemyController : MonoBehaviour
     {
         this.isJumping_ = false;
         this.isLedgeJumping_ = false;
-        // Starting one jump cancels any other and clears the controlled transform before a new one
-        // is granted.
+        this.isLedged_ = false;
+        this.isLanded_ = false;
+        // Starting one jump cancels any other, ends the last landing or ledge, and clears the
+        // controlled transform before a new one is granted.
         this.RevokeTransformControl();
     }
 

@@ -237,11 +237,13 @@ public class HeroController : MonoBehaviour {
     }
 
     /// <summary>
-    /// OnEnable runs after Awake, so Reset needs heroModel and animator already loaded; with
-    /// loadAutomatically off and no model, Reset dereferences null.
+    /// OnEnable runs after Awake; Reset needs heroModel and animator, so it is skipped until a
+    /// model is loaded.
     /// </summary>
     void OnEnable() {
-        Reset();
+        if (this.heroModel != null) {
+            Reset();
+        }
     }
 
     private void SetupIK() {
@@ -462,7 +464,7 @@ public class HeroController : MonoBehaviour {
 
     }
     void TellEnemyTheyAreAreHurt() {
-        if (this.targetTransform != null) {
+        if (targetType == TARGET_TYPE.TRANSFORM && this.targetTransform != null) {
             this.targetTransform.SendMessage("OnHurt");
         }
     }
@@ -680,7 +682,7 @@ public class HeroController : MonoBehaviour {
 
 		// Picks a random tagged enemy only while there is no target, including after the previous
 		// one was destroyed.
-		if (findTargetAutomatically && targetTransform == null) {
+		if (findTargetAutomatically && targetType == TARGET_TYPE.TRANSFORM && targetTransform == null) {
             GameObject[] arr = GameObject.FindGameObjectsWithTag("Enemy");
             if (arr.Length>0) {
                 SetTarget(arr[Random.Range(0, arr.Length)].transform);

@@ -186,10 +186,9 @@ public class MechController : MonoBehaviour {
         this.isAttacking_ = false;
         foreach (var anim in gunAnimators) {
             anim.SetBool("IsAttacking", false);
-            // Reset inside the loop, so with no gun animators the fire timer is not cleared.
-            currentSpinSpeed = 0f;
-            fireTimer = 0f;
         }
+        currentSpinSpeed = 0f;
+        fireTimer = 0f;
         foreach (var pps in muzzleFlashes) {
             pps.Stop();
         }

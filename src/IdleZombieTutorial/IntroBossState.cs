@@ -30,6 +30,7 @@ namespace IdleZombieTutorial{
         void OnDisable()
         {
             td.tutorialSystem.OnScreenPointerDown -= HandleScreenPointerDown;
+            td.tutorialSystem.OnScreenPointerUp -= HandleScreenPointerUpOnce;
         }
 
         void HandleScreenPointerUpOnce(string screenName)
@@ -50,7 +51,9 @@ namespace IdleZombieTutorial{
                 // Remembered so that releases over other screens are ignored.
                 keepScreenName = screenName;
 
-                // Subscribed before the press is forwarded, so the matching release is not missed.
+                // Subscribed before the press is forwarded, so the matching release is not missed; a
+                // handler left by a press released elsewhere is removed first, so none stacks.
+                td.tutorialSystem.OnScreenPointerUp -= HandleScreenPointerUpOnce;
                 td.tutorialSystem.OnScreenPointerUp += HandleScreenPointerUpOnce;
 
                 td.tutorialSystem.ResumeGame();

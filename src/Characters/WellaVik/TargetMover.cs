@@ -45,12 +45,6 @@ public class TargetMover : MonoBehaviour {
         }
         set
         {
-            // Same target returns early, so the timer and glide are not restarted.
-            if (value == newTarget_)
-            {
-                return;
-            }
-
             //Constrain distance before setting the target.
             var originToDest = value - origin.position;
             // Distance ignores height along origin.up. With minimumDistance 5 and a flat distance
@@ -67,6 +61,12 @@ public class TargetMover : MonoBehaviour {
                 //the target destination distance is increased by
                 //how much less said length is than the minimumDistance.
                 value = value + (distFrom3d.normalized * cushion);
+            }
+
+            // Same target returns early, so the timer and glide are not restarted.
+            if (value == newTarget_)
+            {
+                return;
             }
 
             newTarget_ = value;
