@@ -153,15 +153,15 @@ public class HeroController : MonoBehaviour {
     /// during the swap; animator, gunMount and IK are then rebound to the new model.
     /// </summary>
     private void LoadHeroModel(GameObject prefab) {
-        GameObject modelPrefab = this.factory.ProduceModel(prefab);
-        modelPrefab.transform.SetParent(this.transform);
-        modelPrefab.transform.localPosition = Vector3.zero;
-        modelPrefab.transform.localRotation = Quaternion.identity;
-        modelPrefab.transform.localScale = Vector3.one;
+        GameObject model = this.factory.ProduceModel(prefab);
+        model.transform.SetParent(this.transform);
+        model.transform.localPosition = Vector3.zero;
+        model.transform.localRotation = Quaternion.identity;
+        model.transform.localScale = Vector3.one;
         if (this.heroModel != null) {
             this.factory.DecommissionModel(this.heroModel.gameObject);
         }
-        this.heroModel = modelPrefab.GetComponent<HeroModel>();
+        this.heroModel = model.GetComponent<HeroModel>();
         this.animator = this.heroModel.animator;
         this.gunMount = this.heroModel.gunMount;
         // A fresh model has no outline material yet, so the state is reset to let
@@ -199,8 +199,8 @@ public class HeroController : MonoBehaviour {
         this.gunCooldown = this.rateOfFire;
         ChangeGunAnimation();
         // A looping minigun sound would otherwise keep playing after switching to another weapon.
-        if (this.sndGattlin != null) {
-            this.sndGattlin.StopPlaying();
+        if (this.sndGatling != null) {
+            this.sndGatling.StopPlaying();
         }
     }
 
@@ -208,10 +208,10 @@ public class HeroController : MonoBehaviour {
     /// Both loads always run, even when the hero model fails, so the weapon path is still tried.
     /// </summary>
     public bool LoadHeroModelAndWeapon(string heroModelResourcePath = "", string weaponModelResourcePath = "") {
-        bool b1 = LoadHeroModel(heroModelResourcePath);
-        bool b2 = LoadWeaponModel(weaponModelResourcePath);
+        bool heroLoaded = LoadHeroModel(heroModelResourcePath);
+        bool weaponLoaded = LoadWeaponModel(weaponModelResourcePath);
 
-        return b1 && b2;
+        return heroLoaded && weaponLoaded;
     }
 
     public void LoadHeroModelAndWeapon(GameObject heroModelPrefab = null, GameObject weaponModelPrefab = null) {
@@ -247,13 +247,11 @@ public class HeroController : MonoBehaviour {
     }
 
     private void SetupIK() {
-        var h = this.heroModel;
-        var t = this.targetHelper.target;
-        h.aimIK.solver.target = t;
+        this.heroModel.aimIK.solver.target = this.targetHelper.target;
         // The weapon may not be loaded yet when the hero model is, so the aim transform is only
         // set once a weapon exists.
         if (this.weaponModel) {
-            h.aimIK.solver.transform = this.weaponModel.aimTransform;
+            this.heroModel.aimIK.solver.transform = this.weaponModel.aimTransform;
         }
     }
 
@@ -351,8 +349,8 @@ public class HeroController : MonoBehaviour {
         if (this.animator.isInitialized) {
             this.animator.SetBool("ShootLoop", false);
         }
-        if (this.sndGattlin != null && this.sndGattlin.IsPlaying()) {
-            this.sndGattlin.StopPlaying();
+        if (this.sndGatling != null && this.sndGatling.IsPlaying()) {
+            this.sndGatling.StopPlaying();
         }
         this.isAttacking_ = false;
 
@@ -390,7 +388,7 @@ public class HeroController : MonoBehaviour {
         }
     }
 
-    IAudioData sndGattlin;
+    IAudioData sndGatling;
 
     /// <summary>
     /// Returns null when audio is off or no player exists, so callers must check the handle.
@@ -409,11 +407,11 @@ public class HeroController : MonoBehaviour {
             case WeaponModel.WEAPON_TYPE.MINIGUN:
                 // The minigun uses one looping sound for the whole burst; a new one is started
                 // only when none is playing.
-                if (this.sndGattlin == null || !this.sndGattlin.IsPlaying()) {
-                    PlaySound(miniGunFiringClip, out this.sndGattlin);
+                if (this.sndGatling == null || !this.sndGatling.IsPlaying()) {
+                    PlaySound(miniGunFiringClip, out this.sndGatling);
                 }
-                if (this.sndGattlin != null) {
-                    this.sndGattlin.SetLoop(true);
+                if (this.sndGatling != null) {
+                    this.sndGatling.SetLoop(true);
                 }
                 break;
             case WeaponModel.WEAPON_TYPE.PISTOL:
@@ -429,41 +427,41 @@ public class HeroController : MonoBehaviour {
     }
 
     void SpawnBlood() {
-        GameObject v = factory.ProduceModel(this.bloodFxPrefab);
-        v.transform.position = this.bloodSpawnPoint.position;
-        v.transform.rotation = this.bloodSpawnPoint.rotation;
+        GameObject blood = factory.ProduceModel(this.bloodFxPrefab);
+        blood.transform.position = this.bloodSpawnPoint.position;
+        blood.transform.rotation = this.bloodSpawnPoint.rotation;
     }
 
     /// <summary>
     /// Nothing is fired if a transform target has been destroyed; a vector target is always used.
     /// </summary>
     void SpawnBullet() {
-        Vector3 vt = Vector3.zero;
+        Vector3 targetPos = Vector3.zero;
         switch (targetType) {
             case TARGET_TYPE.VECTOR:
-                vt = targetPosition;
+                targetPos = targetPosition;
                 break;
             case TARGET_TYPE.TRANSFORM:
                 if (targetTransform == null) {
                     return;
                 }
-                vt = targetTransform.position;
+                targetPos = targetTransform.position;
                 break;
         }
-        GameObject b = factory.ProduceModel(bulletPrefab);
-        b.transform.position = this.bulletSpawnPoint.position;
-        b.transform.rotation = this.bulletSpawnPoint.rotation;
-        BulletMeta bullet = b.GetComponent<BulletMeta>();
+        GameObject bulletObj = factory.ProduceModel(bulletPrefab);
+        bulletObj.transform.position = this.bulletSpawnPoint.position;
+        bulletObj.transform.rotation = this.bulletSpawnPoint.rotation;
+        BulletMeta bullet = bulletObj.GetComponent<BulletMeta>();
         // The bullet faces the IK target mover, while its targetBoard takes the actual target, so
         // flight direction and destination can differ while the aim catches up.
-        b.transform.LookAt(this.targetHelper.targetMover.transform.position);
-        bullet.targetBoard.position = vt;
+        bulletObj.transform.LookAt(this.targetHelper.targetMover.transform.position);
+        bullet.targetBoard.position = targetPos;
         bullet.collisionFx.SetActive(bloodyShots);
 
 
 
     }
-    void TellEnemyTheyAreAreHurt() {
+    void TellEnemyTheyAreHurt() {
         if (targetType == TARGET_TYPE.TRANSFORM && this.targetTransform != null) {
             this.targetTransform.SendMessage("OnHurt");
         }
@@ -480,7 +478,7 @@ public class HeroController : MonoBehaviour {
         if (this.gunCooldown <= 0f) {
             SpawnBullet();
             PlayGunSound();
-            TellEnemyTheyAreAreHurt();
+            TellEnemyTheyAreHurt();
             this.gunCooldown = this.rateOfFire;
         }
     }
@@ -519,21 +517,21 @@ public class HeroController : MonoBehaviour {
 
         if (IsAttacking && !IsFlinching) {
 
-            bool ppsOn = false;
+            bool flashPerShot = false;
 
             switch (weaponModel.weaponType) {
                 case WeaponModel.WEAPON_TYPE.PISTOL:
-                    ppsOn = true;
+                    flashPerShot = true;
                     break;
                 case WeaponModel.WEAPON_TYPE.RIFLE:
                 case WeaponModel.WEAPON_TYPE.MINIGUN:
-                    ppsOn = false;
+                    flashPerShot = false;
                     break;
             }
 
             // Pistols flash once per shot when the cooldown has expired; rifle and minigun keep a
             // continuous flash and loop animation during the whole burst.
-            if (ppsOn) {
+            if (flashPerShot) {
                 if (this.gunCooldown <= 0) {
                     PlayGunAnimation();
                     this.muzzlePS.Play();
@@ -683,9 +681,9 @@ public class HeroController : MonoBehaviour {
 		// Picks a random tagged enemy only while there is no target, including after the previous
 		// one was destroyed.
 		if (findTargetAutomatically && targetType == TARGET_TYPE.TRANSFORM && targetTransform == null) {
-            GameObject[] arr = GameObject.FindGameObjectsWithTag("Enemy");
-            if (arr.Length>0) {
-                SetTarget(arr[Random.Range(0, arr.Length)].transform);
+            GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy");
+            if (enemies.Length>0) {
+                SetTarget(enemies[Random.Range(0, enemies.Length)].transform);
             }
         }
 
@@ -712,7 +710,7 @@ public class HeroController : MonoBehaviour {
     }
 
     /// <summary>
-    /// Receives the SendMessage that TellEnemyTheyAreAreHurt sends to its target.
+    /// Receives the SendMessage that TellEnemyTheyAreHurt sends to its target.
     /// </summary>
     public void OnHurt() {
         Hurt();
