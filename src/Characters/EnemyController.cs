@@ -303,7 +303,7 @@ public class EnemyController : MonoBehaviour
         this.targetLedgeOntoRotation = targetRotation;
 
         // Ignoring the ledger rotation when caculating the landing position
-        Vector3 deltaPos =  -(this.handLedgePivot.localPosition - Vector3.zero);
+        Vector3 deltaPos = -this.handLedgePivot.localPosition;
         deltaPos = targetRotation * deltaPos;
 
         this.targetLedgeOntoPos = targetLedgePos + deltaPos;
@@ -439,9 +439,7 @@ public class EnemyController : MonoBehaviour
 
         // Unlike the ledge jump, no hand-pivot offset is applied; the root lands exactly on
         // targetLandPos.
-        Vector3 deltaPos = Vector3.zero;
-
-        this.targetLandOntoPos = targetLandPos + deltaPos;
+        this.targetLandOntoPos = targetLandPos;
 
         // Remember Journey start point
         this.startPosJump = targetToControl.transform.position;
@@ -539,10 +537,10 @@ public class EnemyController : MonoBehaviour
     // Methods
     public void SetAttackSpeed(float attackPerSecond)
     {
-        float multiplier = attackPerSecond / (ANIM_ATTACK_TIME_TO_SPEED_MULTIPLIER);
+        float multiplier = attackPerSecond / ANIM_ATTACK_TIME_TO_SPEED_MULTIPLIER;
         this.animator.SetFloat("AttackSpeed", multiplier);
 
-        multiplier = attackPerSecond / (LEDGE_ANIM_ATTACK_TIME_TO_SPEED_MULTIPLIER);
+        multiplier = attackPerSecond / LEDGE_ANIM_ATTACK_TIME_TO_SPEED_MULTIPLIER;
         this.animator.SetFloat("AttackSpeedLedge", multiplier);
     }
 
@@ -580,7 +578,7 @@ public class EnemyController : MonoBehaviour
             this.animator.SetTrigger("Hurt");
             this.isFlinching_ = true;
 
-            // Start Flench counter
+            // Start Flinch counter
             this.flinchTimer = this.flinchDuration;
 
             // Stop Attacking
@@ -671,7 +669,7 @@ public class EnemyController : MonoBehaviour
     private void UpdateShadow()
     {
         // The ground shadow is hidden while airborne or ledged.
-        if (this.IsJumping || this.IsLedgeJumping || this.IsLedged == true)
+        if (this.IsJumping || this.IsLedgeJumping || this.IsLedged)
         {
             if (this.shadow.activeSelf) this.shadow.SetActive(false);
         }

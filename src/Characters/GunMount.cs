@@ -67,12 +67,12 @@ public class GunMount : MonoBehaviour
         }
 
 
-        Transform weappnTransform = weaponModel.transform;
+        Transform weaponTransform = weaponModel.transform;
 
-        weappnTransform.SetParent(weaponMount);
-        weappnTransform.localPosition = Vector3.zero;
-        weappnTransform.localRotation = Quaternion.identity;
+        weaponTransform.SetParent(weaponMount);
+        weaponTransform.localPosition = Vector3.zero;
+        weaponTransform.localRotation = Quaternion.identity;
         // Zeroed local values make the mount transform define the grip position and rotation.
-        weappnTransform.localScale = Vector3.one;
+        weaponTransform.localScale = Vector3.one;
     }
 }

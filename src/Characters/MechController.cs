@@ -163,8 +163,7 @@ public class MechController : MonoBehaviour {
         this.droppingPos = droppingPos;
         this.landingPos = landingPos;
         StopFall();
-        Vector3 newDroppingPos = new Vector3(landingPos.x , droppingPos.y, landingPos.z);
-        this.transform.position = newDroppingPos;
+        this.transform.position = new Vector3(landingPos.x, droppingPos.y, landingPos.z);
         this.isLanded_ = false;
         this.shadow.gameObject.SetActive(false);
     }
@@ -274,10 +273,10 @@ public class MechController : MonoBehaviour {
     void SpawnBullets() {
         for (int i = 0; i < bulletSpawnPoints.Length; i++) {
             Transform bulletSpawnPoint = bulletSpawnPoints[i];
-            GameObject b = factory.ProduceModel(bulletPrefab);
-            b.transform.position = bulletSpawnPoint.position;
-            b.transform.rotation = bulletSpawnPoint.rotation;
-            BulletMeta bullet = b.GetComponent<BulletMeta>();
+            GameObject bulletObj = factory.ProduceModel(bulletPrefab);
+            bulletObj.transform.position = bulletSpawnPoint.position;
+            bulletObj.transform.rotation = bulletSpawnPoint.rotation;
+            BulletMeta bullet = bulletObj.GetComponent<BulletMeta>();
 
             // Spawn point 0 uses the left target and blood setting; every other index uses the
             // right.

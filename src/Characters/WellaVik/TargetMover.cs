@@ -50,9 +50,9 @@ public class TargetMover : MonoBehaviour {
             // Distance ignores height along origin.up. With minimumDistance 5 and a flat distance
             // of 3, the target is pushed 2 further out. At distance 0 the direction is zero, so
             // there is no push.
-            var distFrom3d = Vector3.ProjectOnPlane(originToDest, origin.up);
+            var flatOffset = Vector3.ProjectOnPlane(originToDest, origin.up);
 
-            var distance = distFrom3d.magnitude;
+            var distance = flatOffset.magnitude;
 
             var cushion = minimumDistance - distance;
 
@@ -60,7 +60,7 @@ public class TargetMover : MonoBehaviour {
                 //Limit the range targeted so it can't go below the minimumDistance:
                 //the target destination distance is increased by
                 //how much less said length is than the minimumDistance.
-                value = value + (distFrom3d.normalized * cushion);
+                value = value + (flatOffset.normalized * cushion);
             }
 
             // Same target returns early, so the timer and glide are not restarted.
@@ -108,11 +108,8 @@ public class TargetMover : MonoBehaviour {
         return false;
     }
 
-    void UpdateRotatation () {
-        Quaternion quatTimedOrientation = 
-        Quaternion.RotateTowards(origin.rotation, quatEnd, SPEED_ROTATE * Time.deltaTime);
-
-          origin.rotation = quatTimedOrientation;
+    void UpdateRotation () {
+        origin.rotation = Quaternion.RotateTowards(origin.rotation, quatEnd, SPEED_ROTATE * Time.deltaTime);
 
         //Move up or down to meet the spot
         float step = Mathf.MoveTowards(transform.position.y, endPos.y, SPEED_HEIGHT_ADJUST * Time.deltaTime);
@@ -124,8 +121,8 @@ public class TargetMover : MonoBehaviour {
                 timer += Time.deltaTime;
                 // Each lerp starts from the current position, so motion eases out and lands on
                 // endPos once timer reaches JOURNEY_TIME.
-                float Perc = Mathf.Clamp01(timer / JOURNEY_TIME);
-                transform.position = Vector3.Lerp(transform.position, endPos, Perc);
+                float progress = Mathf.Clamp01(timer / JOURNEY_TIME);
+                transform.position = Vector3.Lerp(transform.position, endPos, progress);
             }
             else {
                 // Losing aim restarts the glide from zero.
@@ -136,7 +133,7 @@ public class TargetMover : MonoBehaviour {
 
     void Update () {
 
-        UpdateRotatation();
+        UpdateRotation();
 
     }//End of Update
 
