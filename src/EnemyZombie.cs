@@ -86,7 +86,7 @@ public class EnemyZombie : MonoBehaviour
         {
             // The model is built only once per pooled object. Later spawns only swap the mesh
             // through LoadModel.
-            GameObject model = (GameObject)Instantiate(mdlPrefab, transform.position, Quaternion.identity);
+            GameObject model = Instantiate(mdlPrefab, transform.position, Quaternion.identity);
             model.transform.SetParent(transform);
             model.transform.localScale = Vector3.one;
             // With no mdlPrefab, controller stays null, and OnSpawned and Parabola dereference it
@@ -225,17 +225,17 @@ public class EnemyZombie : MonoBehaviour
         // The plane lies on the wall's face, and the ray runs from the zombie along -wall.forward.
         // It hits only when the zombie stands on the side the normal points to, and then targets
         // the point straight across on the wall face.
-        Plane p = new Plane(wall.forward, wall.position);
-        Ray r = new Ray(transform.position, -wall.forward);
+        Plane plane = new Plane(wall.forward, wall.position);
+        Ray ray = new Ray(transform.position, -wall.forward);
         float rayhitdist = 0f;
 
         //Condition statment if y-length from zombie to the target gate is less than 0
-        if (p.Raycast(r, out rayhitdist))
+        if (plane.Raycast(ray, out rayhitdist))
         {
             currTarget = wall.transform;
 
             //Destination of agent becomes the point raytraced from enemy towards the gate.
-            agent.destination = r.GetPoint(rayhitdist);
+            agent.destination = ray.GetPoint(rayhitdist);
             agent.Resume();
 
             if (controller)
@@ -514,13 +514,13 @@ public class EnemyZombie : MonoBehaviour
 
         if (willcling)
         {
-            ClingPoint clpt = GameEnvironment.Instance.GetAvailableClingPoint(transform.position);
-            if (clpt != null)
+            ClingPoint clingPoint = GameEnvironment.Instance.GetAvailableClingPoint(transform.position);
+            if (clingPoint != null)
             {
                 // The cling point is claimed by this zombie, so others are not handed the same
                 // spot.
-                clpt.user = transform.gameObject;
-                controller.LedgeJumpGrantTransformControl(transform, clpt.transform.position, clpt.transform.rotation, EnemyController.CORE_ANIMATION_BEHAVIOR.LEDGE_IDLE, true);
+                clingPoint.user = transform.gameObject;
+                controller.LedgeJumpGrantTransformControl(transform, clingPoint.transform.position, clingPoint.transform.rotation, EnemyController.CORE_ANIMATION_BEHAVIOR.LEDGE_IDLE, true);
             }
             else
             {
@@ -569,8 +569,6 @@ public class EnemyZombie : MonoBehaviour
     /// </summary>
     void Update()
     {
-        int waveCount = GameController.Instance.currentWave;
-
         // Death is resolved before the state switch, so a dead zombie skips the Moving and
         // Attacking logic this frame.
         if (hp <= 0 && GetCurrentState() != AiState.Dead)
