@@ -151,11 +151,9 @@ public class EquipPanel : MonoBehaviour
         // Despawn all children
         for (int i = container.transform.childCount - 1; i >= 0; i--)
         {
-            Transform t = container.transform.GetChild(i);
-            SpawnPool sp = PoolManager.Pools["UI"];
             // The pool moves each despawned child out of the container, so the loop runs from the
             // last child down.
-            sp.Despawn(container.transform.GetChild(i));
+            PoolManager.Pools["UI"].Despawn(container.transform.GetChild(i));
         }
 
         //Detaches child from parent transform

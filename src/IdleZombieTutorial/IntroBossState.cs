@@ -5,14 +5,14 @@ namespace IdleZombieTutorial{
 
     public class IntroBossState : BehaviourMachine.StateBehaviour
     {
-        TutorialDirector td;
+        TutorialDirector director;
 
         string keepScreenName;
 
         void Awake()
         {
-            // parent must carry a TutorialDirector, because OnEnable uses td right after Awake.
-            td = parent.GetComponent<TutorialDirector>();
+            // parent must carry a TutorialDirector, because OnEnable uses director right after Awake.
+            director = parent.GetComponent<TutorialDirector>();
         }
 
         void Start()
@@ -23,14 +23,14 @@ namespace IdleZombieTutorial{
         {
             // Subscribed here and removed in OnDisable, so re-entering the state never stacks
             // handlers.
-            td.tutorialSystem.OnScreenPointerDown += HandleScreenPointerDown;
+            director.tutorialSystem.OnScreenPointerDown += HandleScreenPointerDown;
             StartCoroutine(Teach());
         }
 
         void OnDisable()
         {
-            td.tutorialSystem.OnScreenPointerDown -= HandleScreenPointerDown;
-            td.tutorialSystem.OnScreenPointerUp -= HandleScreenPointerUpOnce;
+            director.tutorialSystem.OnScreenPointerDown -= HandleScreenPointerDown;
+            director.tutorialSystem.OnScreenPointerUp -= HandleScreenPointerUpOnce;
         }
 
         void HandleScreenPointerUpOnce(string screenName)
@@ -38,10 +38,10 @@ namespace IdleZombieTutorial{
             if (screenName != keepScreenName)
                 return;
 
-            td.SendPointerUpEvent(td.panelManager.GetTopClickerPanel());
+            director.SendPointerUpEvent(director.panelManager.GetTopClickerPanel());
 
             // Unsubscribes itself, so each press forwards only one pointer-up.
-            td.tutorialSystem.OnScreenPointerUp -= HandleScreenPointerUpOnce;
+            director.tutorialSystem.OnScreenPointerUp -= HandleScreenPointerUpOnce;
         }
 
         void HandleScreenPointerDown(string screenName)
@@ -53,31 +53,31 @@ namespace IdleZombieTutorial{
 
                 // Subscribed before the press is forwarded, so the matching release is not missed; a
                 // handler left by a press released elsewhere is removed first, so none stacks.
-                td.tutorialSystem.OnScreenPointerUp -= HandleScreenPointerUpOnce;
-                td.tutorialSystem.OnScreenPointerUp += HandleScreenPointerUpOnce;
+                director.tutorialSystem.OnScreenPointerUp -= HandleScreenPointerUpOnce;
+                director.tutorialSystem.OnScreenPointerUp += HandleScreenPointerUpOnce;
 
-                td.tutorialSystem.ResumeGame();
+                director.tutorialSystem.ResumeGame();
 
-                td.SendPointerDownEvent(td.panelManager.GetTopClickerPanel());
+                director.SendPointerDownEvent(director.panelManager.GetTopClickerPanel());
             }
         }
 
         IEnumerator Teach()
         {
-            yield return StartCoroutine(td.WaitUntilNothingIsOnScreen(TutorialDirector.CHECK_FOR_SCREEN_TYPE.ALL));
+            yield return StartCoroutine(director.WaitUntilNothingIsOnScreen(TutorialDirector.CHECK_FOR_SCREEN_TYPE.ALL));
 
-            yield return StartCoroutine(td.WaitUntilNothingIsOnScreen(TutorialDirector.CHECK_FOR_SCREEN_TYPE.ALL));
+            yield return StartCoroutine(director.WaitUntilNothingIsOnScreen(TutorialDirector.CHECK_FOR_SCREEN_TYPE.ALL));
 
-            td.tutorialSystem.Show("IntroBossScreen");
+            director.tutorialSystem.Show("IntroBossScreen");
 
-            yield return StartCoroutine(td.WaitUntilNothingIsOnScreen(TutorialDirector.CHECK_FOR_SCREEN_TYPE.ALL));
+            yield return StartCoroutine(director.WaitUntilNothingIsOnScreen(TutorialDirector.CHECK_FOR_SCREEN_TYPE.ALL));
 
-            td.tutorialSystem.Show("IntroBossScreen2");
+            director.tutorialSystem.Show("IntroBossScreen2");
 
-            yield return StartCoroutine(td.WaitUntilNothingIsOnScreen(TutorialDirector.CHECK_FOR_SCREEN_TYPE.ALL));
+            yield return StartCoroutine(director.WaitUntilNothingIsOnScreen(TutorialDirector.CHECK_FOR_SCREEN_TYPE.ALL));
 
             // Completion is kept for this run and, through PlayerPrefs, between sessions.
-            td.introBossDone = true;
+            director.introBossDone = true;
 
             PlayerPrefs.SetInt("Tutorial_IntroBossScreenDone", 1);
 

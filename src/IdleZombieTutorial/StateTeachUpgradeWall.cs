@@ -20,7 +20,7 @@ namespace IdleZombieTutorial
 		bool allPartsFinish = false;
 		bool init = false;
 
-		PanelManager DPanelManager
+		PanelManager panelManager
 		{
 			get
 			{
@@ -136,7 +136,7 @@ namespace IdleZombieTutorial
 		{
 			if(screenName == "TeachUpgradeWall_ClickUpgrade_3")
 			{
-				DPanelManager.OpenUpgradesPanel();
+				panelManager.OpenUpgradesPanel();
 			}
 
 			if(screenName == "TeachUpgradeWall_ClickWall_4")
