@@ -72,7 +72,6 @@ public class MechController : MonoBehaviour {
 
     void OnEnable() {
         StopAttack();
-        this.currentSpinSpeed = 0f;
     }
 
     private void Awake() {
